@@ -10,15 +10,15 @@ public class Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
     private bool dragging = false;
 
     /// <summary>
-    /// The flag is set at drag end and cleared at drag start, so isDragging() is true only between
-    /// drags.
+    /// The flag is set at drag start and cleared at drag end, so isDragging() is true while a drag
+    /// is going on.
     /// </summary>
-    public void OnEndDrag(PointerEventData eventData) {
+    public void OnBeginDrag(PointerEventData eventData) {
         dragging = true;
         Debug.Log("Begin");
     }
 
-    public void OnBeginDrag(PointerEventData eventData) {
+    public void OnEndDrag(PointerEventData eventData) {
         dragging = false;
         Debug.Log("End");
     }
