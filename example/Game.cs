@@ -58,8 +58,9 @@ public class Game {
             target.SendMessage("OnMouseDown");
             Frames(1);
         } else if (w[0] == "drag" && w.Length == 4 && float.TryParse(w[2], out x) && float.TryParse(w[3], out y)) {
+            // As in Unity, the press comes first.
             PointerEventData data = new PointerEventData { position = new Vector2(x, y) };
-            foreach (string handler in new[] { "OnBeginDrag", "OnDrag", "OnEndDrag" }) {
+            foreach (string handler in new[] { "OnMouseDown", "OnBeginDrag", "OnDrag", "OnEndDrag" }) {
                 target.SendMessage(handler, data);
                 Frames(1);
             }
@@ -125,7 +126,7 @@ public class Game {
         LoadScene loader = Make("menu_script", canvas, 0, 0, "Untagged", typeof(LoadScene)).GetComponent<LoadScene>();
         MakeButton("play-btn", canvas, 0, -250, "Untagged", () => loader.LoadLevel("Game"));
         for (int i = 0; i < 3; i++) {
-            Make("country-" + (i + 1), canvas, i * Screen.width, 0, "MenuCountry", typeof(Drag));
+            Make("country-" + (i + 1), canvas, i * Screen.width / 2, 0, "MenuCountry", typeof(Drag));
         }
         // The middle button is the nearest to center.
         HorizontScroll scroll = Make("scroll", canvas, 0, 150, "Untagged", typeof(HorizontScroll)).GetComponent<HorizontScroll>();

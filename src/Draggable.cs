@@ -5,7 +5,8 @@ using UnityEngine.EventSystems;
 
 
 /// <summary>
-/// Shelf items are originals; a press or drag spawns a copy that is placed on the doll or returned.
+/// Shelf items are originals; a press spawns a copy that is placed on the doll or returned, and a
+/// drag takes that copy over (or spawns one when no press did).
 /// Copies are told apart from originals by the "(" Unity adds to clone names.
 /// </summary>
 public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler {
@@ -85,7 +86,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
 
     public void OnBeginDrag(PointerEventData eventData) {
-        if (this.name.IndexOf("(") == -1) {
+        if (this.name.IndexOf("(") == -1 && !copy) {
 
             if (debug) {
                 GameObject[] go = GameObject.FindGameObjectsWithTag(this.tag);
@@ -215,7 +216,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
     /// <summary>
     /// Debug mode: arrow keys nudge a dragged copy 0.1 per frame and Left Shift logs its local
-    /// position, used for finding position values.
+    /// position, used for finding position values. Each copy moves itself only.
     /// </summary>
     void Update() {
         if (debug) {
@@ -224,7 +225,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
             for (int i = 0; i < go.Length; i++) {
                 bool test = go[i].GetComponent<Draggable>().IsCopyObj();
 
-                if (test) {
+                if (test && go[i] == this.gameObject) {
                     if (go[i].GetComponent<Draggable>().GetTypeMove() == 2) {
                         float shift = 0.1f;
                         if (Input.GetKeyDown(KeyCode.LeftShift)) {
