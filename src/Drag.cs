@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Pages tagged "MenuCountry" follow the pointer on x, and this page's neighbours are pushed half a
-/// screen right each drag event.
+/// Pages tagged "MenuCountry" follow the pointer on x, and this page's neighbours are kept half a
+/// screen to either side of it.
 /// </summary>
 public class Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler {
 
@@ -33,19 +33,22 @@ public class Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         transform.position = pos;
 
    
-        // The first page has no left neighbour, so only id + 1 is moved; on the last page id + 1
-        // is out of range.
+        // The first page has no left neighbour and the last no right one.
         if (id == 0) {
             // Так работает и если перемещать в право и в лево
             
 
-            country[id+1].transform.localPosition = new Vector2(country[id+1].transform.localPosition.x + (Screen.width / 2), country[id+1].transform.localPosition.y);
+            if (id + 1 < country.Length) {
+                country[id+1].transform.localPosition = new Vector2(transform.localPosition.x + (Screen.width / 2), country[id+1].transform.localPosition.y);
+            }
 
 
         } else {
             // Так работает и если перемещать в право и в лево
-            country[id - 1].transform.localPosition = new Vector2(country[id - 1].transform.localPosition.x + (Screen.width / 2), country[id - 1].transform.localPosition.y);
-            country[id + 1].transform.localPosition = new Vector2(country[id + 1].transform.localPosition.x + (Screen.width / 2), country[id + 1].transform.localPosition.y);
+            country[id - 1].transform.localPosition = new Vector2(transform.localPosition.x - (Screen.width / 2), country[id - 1].transform.localPosition.y);
+            if (id + 1 < country.Length) {
+                country[id + 1].transform.localPosition = new Vector2(transform.localPosition.x + (Screen.width / 2), country[id + 1].transform.localPosition.y);
+            }
 
 
         }

@@ -173,13 +173,17 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job12_DraggedCountryPagePushesNeighbours() {
+    public void Job12_DraggedCountryPageKeepsNeighboursBesideIt() {
         game = new Game(false);
-        Run("drag country-1 800 360");
-        Assert.Equal(new[] { 160f, 1920, 2560 }, new[] { "country-1", "country-2", "country-3" }.Select(n => Pos(n).x));
+        Run("drag country-1 800 360", "drag country-1 900 360");
+        Assert.Equal(new[] { 260f, 900, 1280 }, new[] { "country-1", "country-2", "country-3" }.Select(n => Pos(n).x));
         Run("drag country-2 700 360");
-        Assert.Equal(new[] { 800f, 60, 3200 }, new[] { "country-1", "country-2", "country-3" }.Select(n => Pos(n).x));
-        Assert.Equal(new[] { "Begin", "End", "Begin", "End" }, Lines().Where(l => l == "Begin" || l == "End"));
+        Assert.Equal(new[] { -580f, 60, 700 }, new[] { "country-1", "country-2", "country-3" }.Select(n => Pos(n).x));
+        // The last page has no right neighbour.
+        Run("drag country-3 1000 360");
+        Assert.Equal(new[] { -580f, -280, 360 }, new[] { "country-1", "country-2", "country-3" }.Select(n => Pos(n).x));
+        Assert.DoesNotContain(Lines(), l => l.Contains("Exception"));
+        Assert.Equal(new[] { "Begin", "End", "Begin", "End", "Begin", "End", "Begin", "End" }, Lines().Where(l => l == "Begin" || l == "End"));
         Drag page = GameObject.Find("country-1").GetComponent<Drag>();
         Assert.False(page.isDragging());
         page.OnBeginDrag(null);
@@ -193,6 +197,19 @@ public class GameTests {
         Assert.InRange(Pos("level-2").x, 0, 5);
         Assert.InRange(Pos("level-1").x, -2580, -2540);
         Assert.InRange(Pos("level-3").x, 2540, 2580);
+        // Scrolled to either end: the one neighbour goes to its slot two screen widths away.
+        Transform[] levels = new[] { "level-1", "level-2", "level-3" }.Select(n => GameObject.Find(n).transform).ToArray();
+        levels[0].localPosition = new Vector3(-3000, 0);
+        levels[1].localPosition = new Vector3(-2500, 0);
+        levels[2].localPosition = new Vector3(100, 0);
+        Run("frames 120");
+        Assert.InRange(levels[1].localPosition.x, -2561, -2559);
+        Assert.DoesNotContain(Lines(), l => l.Contains("Exception"));
+        levels[0].localPosition = new Vector3(-100, 0);
+        levels[1].localPosition = new Vector3(500, 0);
+        levels[2].localPosition = new Vector3(3000, 0);
+        Run("frames 120");
+        Assert.InRange(levels[1].localPosition.x, 2559, 2561);
     }
 
     [Fact]
