@@ -42,13 +42,16 @@ public class HorizontScroll : MonoBehaviour {
         if (minObjNum != -1) {
             bttn[minObjNum].transform.position = (Vector2.Lerp(bttn[minObjNum].transform.position, this.center.transform.position, Time.deltaTime * 5f));
 
-            // Index 0 has no left neighbour. Every branch reads minObjNum + 1, so the array needs
-            // two or more buttons and the nearest one must not be the last.
+            // Index 0 has no left neighbour and the last index no right one.
+            Vector2 mCenter = new Vector2(bttn[minObjNum].transform.localPosition.x + (Screen.width * 2), this.center.transform.localPosition.y);
             if (minObjNum == 0) {
-                bttn[minObjNum + 1].transform.localPosition = (Vector2.Lerp(bttn[minObjNum + 1].transform.localPosition, this.center.transform.position, Time.deltaTime * 5f));
+                if (minObjNum + 1 < bttnLength) {
+                    bttn[minObjNum + 1].transform.localPosition = (Vector2.Lerp(bttn[minObjNum + 1].transform.localPosition, mCenter, Time.deltaTime * 5f));
+                }
             } else {
-                Vector2 mCenter = new Vector2(bttn[minObjNum].transform.localPosition.x + (Screen.width * 2), this.center.transform.localPosition.y);
-                bttn[minObjNum + 1].transform.localPosition = (Vector2.Lerp(bttn[minObjNum + 1].transform.localPosition, mCenter, Time.deltaTime * 5f));
+                if (minObjNum + 1 < bttnLength) {
+                    bttn[minObjNum + 1].transform.localPosition = (Vector2.Lerp(bttn[minObjNum + 1].transform.localPosition, mCenter, Time.deltaTime * 5f));
+                }
 
                 Vector2 mCenter2 = new Vector2(bttn[minObjNum].transform.localPosition.x - (Screen.width * 2), this.center.transform.localPosition.y);
                 bttn[minObjNum - 1].transform.localPosition = (Vector2.Lerp(bttn[minObjNum - 1].transform.localPosition, mCenter2, Time.deltaTime * 5f));
