@@ -34,21 +34,17 @@ public class Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
 
    
         // The first page has no left neighbour and the last no right one.
-        if (id == 0) {
+        if (id + 1 < country.Length) {
             // Так работает и если перемещать в право и в лево
             
 
-            if (id + 1 < country.Length) {
-                country[id+1].transform.localPosition = new Vector2(transform.localPosition.x + (Screen.width / 2), country[id+1].transform.localPosition.y);
-            }
+            country[id+1].transform.localPosition = new Vector2(transform.localPosition.x + (Screen.width / 2), country[id+1].transform.localPosition.y);
 
 
-        } else {
+        }
+        if (id != 0) {
             // Так работает и если перемещать в право и в лево
             country[id - 1].transform.localPosition = new Vector2(transform.localPosition.x - (Screen.width / 2), country[id - 1].transform.localPosition.y);
-            if (id + 1 < country.Length) {
-                country[id + 1].transform.localPosition = new Vector2(transform.localPosition.x + (Screen.width / 2), country[id + 1].transform.localPosition.y);
-            }
 
 
         }

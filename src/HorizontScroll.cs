@@ -43,16 +43,11 @@ public class HorizontScroll : MonoBehaviour {
             bttn[minObjNum].transform.position = (Vector2.Lerp(bttn[minObjNum].transform.position, this.center.transform.position, Time.deltaTime * 5f));
 
             // Index 0 has no left neighbour and the last index no right one.
-            Vector2 mCenter = new Vector2(bttn[minObjNum].transform.localPosition.x + (Screen.width * 2), this.center.transform.localPosition.y);
-            if (minObjNum == 0) {
-                if (minObjNum + 1 < bttnLength) {
-                    bttn[minObjNum + 1].transform.localPosition = (Vector2.Lerp(bttn[minObjNum + 1].transform.localPosition, mCenter, Time.deltaTime * 5f));
-                }
-            } else {
-                if (minObjNum + 1 < bttnLength) {
-                    bttn[minObjNum + 1].transform.localPosition = (Vector2.Lerp(bttn[minObjNum + 1].transform.localPosition, mCenter, Time.deltaTime * 5f));
-                }
-
+            if (minObjNum + 1 < bttnLength) {
+                Vector2 mCenter = new Vector2(bttn[minObjNum].transform.localPosition.x + (Screen.width * 2), this.center.transform.localPosition.y);
+                bttn[minObjNum + 1].transform.localPosition = (Vector2.Lerp(bttn[minObjNum + 1].transform.localPosition, mCenter, Time.deltaTime * 5f));
+            }
+            if (minObjNum != 0) {
                 Vector2 mCenter2 = new Vector2(bttn[minObjNum].transform.localPosition.x - (Screen.width * 2), this.center.transform.localPosition.y);
                 bttn[minObjNum - 1].transform.localPosition = (Vector2.Lerp(bttn[minObjNum - 1].transform.localPosition, mCenter2, Time.deltaTime * 5f));
             }
