@@ -167,7 +167,7 @@ public class DragDrop : MonoBehaviour {
         GameObject NewObj;
 
         for (int i = 0; i < NameType.Length; i++) {
-            NewObj = Instantiate(ObjClothes) as GameObject;
+            NewObj = Instantiate(ObjClothes);
             NewObj.name = NameType[i];
         }
 
