@@ -132,9 +132,7 @@ public class DragDrop : MonoBehaviour {
     }
 
     double Get2dDistance(Vector2 pos1, Vector2 pos2) {
-        double distance = 0;
-        distance = Math.Sqrt(Math.Pow(pos2.x - pos1.x, 2) + Math.Pow(pos2.y - pos1.y, 2));
-        return distance;
+        return Math.Sqrt(Math.Pow(pos2.x - pos1.x, 2) + Math.Pow(pos2.y - pos1.y, 2));
     }
 
 

@@ -169,9 +169,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
 
     double Get2dDistance(Vector2 pos1, Vector2 pos2) { //Получить расстояние между 2мя объектами
-        double distance = 0;
-        distance = System.Math.Sqrt(System.Math.Pow((pos2.x - pos1.x), 2) + System.Math.Pow((pos2.y - pos1.y), 2));
-        return distance;
+        return System.Math.Sqrt(System.Math.Pow((pos2.x - pos1.x), 2) + System.Math.Pow((pos2.y - pos1.y), 2));
     }
 
     /// <summary>
