@@ -43,9 +43,7 @@ public class DragDrop : MonoBehaviour {
          
 
             for (int j = 0; j < go.Length; j++) {
-                bool test = go[j].GetComponent<Draggable>().IsCopyObj();
-
-                if (test) {
+                if (go[j].GetComponent<Draggable>().IsCopyObj()) {
                     int type_move = go[j].GetComponent<Draggable>().GetTypeMove();
                     // type_move 0 means return to the shelf: the copy eases toward its origin and
                     // is destroyed within 30 local units of it.
@@ -119,8 +117,7 @@ public class DragDrop : MonoBehaviour {
     void RemoveClothes(string tag, GameObject clothes = null) {
         GameObject[] go = GameObject.FindGameObjectsWithTag(tag);
         for (int i = 0; i < go.Length; i++) {
-            bool test = go[i].GetComponent<Draggable>().IsCopyObj();
-            if (test) {
+            if (go[i].GetComponent<Draggable>().IsCopyObj()) {
                 if (clothes != null && clothes != go[i]) {
                     go[i].GetComponent<Draggable>().SetTypeMove(0);
                 }
@@ -145,8 +142,7 @@ public class DragDrop : MonoBehaviour {
       
 
             for (int j = 0; j < go.Length; j++) {
-                bool test = go[j].GetComponent<Draggable>().IsCopyObj();
-                if (test) {
+                if (go[j].GetComponent<Draggable>().IsCopyObj()) {
                     if (go[j].GetComponent<Draggable>().GetTypeMove() != 0) {
                         go[j].GetComponent<Draggable>().SetTypeMove(0);
                     }

@@ -41,8 +41,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
                 GameObject[] go = GameObject.FindGameObjectsWithTag(this.tag);
 
                 for (int i = 0; i < go.Length; i++) {
-                    bool test = go[i].GetComponent<Draggable>().IsCopyObj();
-                    if (test) {
+                    if (go[i].GetComponent<Draggable>().IsCopyObj()) {
                         Debug.Log("" + go[i].name + " " + "Координаты: " + go[i].transform.localPosition);
                         go[i].GetComponent<Draggable>().SetTypeMove(0);
                         
@@ -92,8 +91,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
                 GameObject[] go = GameObject.FindGameObjectsWithTag(this.tag);
 
                 for (int i = 0; i < go.Length; i++) {
-                    bool test = go[i].GetComponent<Draggable>().IsCopyObj();
-                    if (test) {
+                    if (go[i].GetComponent<Draggable>().IsCopyObj()) {
                         Debug.Log("" + go[i].name + " " + "Координаты: " + go[i].transform.localPosition);
                         go[i].GetComponent<Draggable>().SetTypeMove(0);
                     }
@@ -221,9 +219,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
             GameObject[] go = GameObject.FindGameObjectsWithTag(this.tag);
 
             for (int i = 0; i < go.Length; i++) {
-                bool test = go[i].GetComponent<Draggable>().IsCopyObj();
-
-                if (test && go[i] == this.gameObject) {
+                if (go[i].GetComponent<Draggable>().IsCopyObj() && go[i] == this.gameObject) {
                     if (go[i].GetComponent<Draggable>().GetTypeMove() == 2) {
                         float shift = 0.1f;
                         if (Input.GetKeyDown(KeyCode.LeftShift)) {
