@@ -25,7 +25,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
     Vector3 pos;
 
-    private bool originobj;
+    private bool copyobj;
 
     private int type_move; 
 
@@ -170,15 +170,12 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         return System.Math.Sqrt(System.Math.Pow((pos2.x - pos1.x), 2) + System.Math.Pow((pos2.y - pos1.y), 2));
     }
 
-    /// <summary>
-    /// The flag marks copies, despite its field name.
-    /// </summary>
     void SetCopyObj(bool b) {
-        originobj = b;
+        copyobj = b;
     }
 
     public bool IsCopyObj() {
-        return originobj;
+        return copyobj;
     }
 
     public void SetTypeMove(int type ) {
