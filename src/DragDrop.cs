@@ -50,7 +50,7 @@ public class DragDrop : MonoBehaviour {
                     if (type_move == 0 || type_move == 4) {
                         Vector2 pos = go[j].transform.position;
 
-                        GameObject origin = go[j].GetComponent<Draggable>().GetOriginOjb();
+                        GameObject origin = go[j].GetComponent<Draggable>().GetOriginObj();
 
                         if (origin) {
                             Vector2 pos2 = origin.transform.position;

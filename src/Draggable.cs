@@ -189,7 +189,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         this.origin = origin;
     }
 
-    public GameObject GetOriginOjb() {
+    public GameObject GetOriginObj() {
         return origin;
     }
 
