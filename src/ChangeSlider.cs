@@ -33,7 +33,7 @@ public class ChangeSlider : MonoBehaviour {
 
     private bool active;
 
-    private bool triger;
+    private bool trigger;
 
     public float smoothTime = 7f;
 
@@ -124,7 +124,7 @@ public class ChangeSlider : MonoBehaviour {
 
     /// <summary>
     /// Starts a page swap to page ids. It is ignored while a swap is already past its first half
-    /// (triger) or when that page is already shown.
+    /// (trigger) or when that page is already shown.
     /// </summary>
     public void ChangeSl(int ids) { /* Функция смена спрайта*/
         
@@ -133,7 +133,7 @@ public class ChangeSlider : MonoBehaviour {
             Debug.logger.LogError("ERROR", "Слайдер с id = " + ids + " не найден!");
             return;
         }
-        if (this.id != ids && this.triger == false) {
+        if (this.id != ids && this.trigger == false) {
             this.active = true;
 
             this.ids = ids;
@@ -153,30 +153,30 @@ public class ChangeSlider : MonoBehaviour {
     }
 
     /// <summary>
-    /// Two-phase swap: first the current page eases to outs, then the target eases to start. triger
+    /// Two-phase swap: first the current page eases to outs, then the target eases to start. trigger
     /// marks the second phase.
     /// </summary>
-    void AinimationChange() {
+    void AnimationChange() {
         if (this.active) {
             Vector3 ls = list[id].transform.position;
             Vector3 lss = list[ids].transform.position;
 
-            if (!this.triger) {
+            if (!this.trigger) {
                 // Lerp by deltaTime * smoothTime closes a share of the gap each frame, e.g. 60 fps
                 // and 7 gives about 12%, so the move slows near the end and needs the 0.1 snap
                 // threshold to finish.
                 float shift = Mathf.Lerp(ls.x, outs.x, Time.deltaTime * smoothTime);
                 list[id].transform.position = new Vector3(shift, ls.y, ls.z);
                 if (Math.Abs(ls.x - outs.x) <= 0.1f) {
-                    this.triger = true;
+                    this.trigger = true;
                 }
             }
 
-            if (this.triger) {
+            if (this.trigger) {
                 float shift2 = Mathf.Lerp(lss.x, start.x, Time.deltaTime * smoothTime);
                 list[ids].transform.position = new Vector3(shift2, lss.y, lss.z);
                 if (Math.Abs(lss.x - start.x) <= 0.1f) {
-                    this.triger = false;
+                    this.trigger = false;
                     id = ids;
                     active = false;
                 }
@@ -186,7 +186,7 @@ public class ChangeSlider : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        AinimationChange();
+        AnimationChange();
         BgShowAnimation();
         // Finishes the intro scroll begun in AutoScrollUp; it counts as done within 10 units of
         // the saved y.

@@ -34,10 +34,10 @@ public class DragDrop : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        AinimationClothesChange();
+        AnimationClothesChange();
     }
 
-    void AinimationClothesChange() {
+    void AnimationClothesChange() {
         for (int i = 0; i < NameType.Length; i++) {
             GameObject[] go = GameObject.FindGameObjectsWithTag(NameType[i]);
          
@@ -108,7 +108,7 @@ public class DragDrop : MonoBehaviour {
                 }
             }
         }
-    }//AinimationClothesChange
+    }//AnimationClothesChange
 
     /// <summary>
     /// With clothes given, sends back every copy of tag except that one; with null, sends back all
