@@ -42,7 +42,7 @@ public class GameTests {
     static string Sprites() => string.Join(" ", GameObject.FindGameObjectsWithTag("Button").Select(b => b.GetComponent<UnityEngine.UI.Image>().sprite.name));
 
     [Fact]
-    public void Job1_TapPutsCopyOnDollAtItsTypeDepth() {
+    public void TapPutsCopyOnDollAtItsTypeDepth() {
         Play();
         Run("tap top-1", "frames 60");
         Assert.Contains("scene Game loaded", Lines());
@@ -52,7 +52,7 @@ public class GameTests {
     // The drop test at DragDrop.distance from the garment's place (-300, 50) or (-300, -150),
     // screen pixels (340, 410) and (340, 210).
     [Fact]
-    public void Job2_DropWithinDistanceSnapsBeyondFliesBack() {
+    public void DropWithinDistanceSnapsBeyondFliesBack() {
         Play();
         float distance = GameObject.Find("bg_script").GetComponent<DragDrop>().distance;
         Run($"drag top-1 {340 + distance} 410", $"drag jeans-1 {341 + distance} 210", "frames 100");
@@ -62,7 +62,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job3_TapWornCopySendsItBack() {
+    public void TapWornCopySendsItBack() {
         Play();
         Wear("top-1");
         Wear("top-1(Clone)");
@@ -71,7 +71,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job4_OutfitRules() {
+    public void OutfitRules() {
         Play();
         Wear("hair-1");
         Wear("hair-2");
@@ -95,7 +95,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job5_ResetSendsEveryCopyBack() {
+    public void ResetSendsEveryCopyBack() {
         Play();
         Wear("hair-1");
         Wear("top-1");
@@ -104,7 +104,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job6_DebugModePlacesByHand() {
+    public void DebugModePlacesByHand() {
         Play(true);
         Run("drag top-1 340 410", "frames 30");
         Assert.Equal(50, Pos("top-1(Clone)").y);
@@ -119,7 +119,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job7_PageButtonSwapsPagesAndSprites() {
+    public void PageButtonSwapsPagesAndSprites() {
         Play();
         Assert.Equal("menu-btn-1-on menu-btn-2 menu-btn-3", Sprites());
         Run("click menu-btn-2", "frames 200");
@@ -132,7 +132,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job8_AutoScrollPlaysOnlyOnFirstLoad() {
+    public void AutoScrollPlaysOnlyOnFirstLoad() {
         // A fresh launch: the intro's flag is static.
         typeof(ChangeSlider).GetField("first_start", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
         Play();
@@ -144,7 +144,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job9_BackgroundPickerOpensAndCloses() {
+    public void BackgroundPickerOpensAndCloses() {
         Play();
         Run("click bg-btn", "frames 200", "release 700 360", "frames 10");
         Assert.InRange(Pos("Buttom").x, 799, 801);
@@ -156,7 +156,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job10_BackShowsInterstitialAndLoadsMenu() {
+    public void BackShowsInterstitialAndLoadsMenu() {
         Play();
         Run("click back-btn");
         Assert.True(GameObject.Find("play-btn"));
@@ -167,13 +167,13 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job11_EscapeOnMenuQuits() {
+    public void EscapeOnMenuQuits() {
         game = new Game(false);
         Assert.False(game.Command("key Escape"));
     }
 
     [Fact]
-    public void Job12_DraggedCountryPageKeepsNeighboursBesideIt() {
+    public void DraggedCountryPageKeepsNeighboursBesideIt() {
         game = new Game(false);
         Run("drag country-1 800 360", "drag country-1 900 360");
         Assert.Equal(new[] { 260f, 900, 1280 }, new[] { "country-1", "country-2", "country-3" }.Select(n => Pos(n).x));
@@ -191,7 +191,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job13_ScrollEasesNearestButtonToCenter() {
+    public void ScrollEasesNearestButtonToCenter() {
         game = new Game(false);
         Run("frames 60");
         Assert.InRange(Pos("level-2").x, 0, 5);
