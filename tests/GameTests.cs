@@ -39,6 +39,9 @@ public class GameTests {
     static string Outfit() => string.Join(" ", UnityEngine.Object.FindObjectsOfType<GameObject>()
         .Where(g => g.name.EndsWith("(Clone)") && g.GetComponent<Draggable>()).Select(g => g.name.Replace("(Clone)", "")));
 
+    // The menu pages' world x, country-1 first.
+    static float[] PagesX() => new[] { "country-1", "country-2", "country-3" }.Select(n => Pos(n).x).ToArray();
+
     static string Sprites() => string.Join(" ", GameObject.FindGameObjectsWithTag("Button").Select(b => b.GetComponent<UnityEngine.UI.Image>().sprite.name));
 
     [Fact]
@@ -176,12 +179,12 @@ public class GameTests {
     public void DraggedCountryPageKeepsNeighboursBesideIt() {
         game = new Game(false);
         Run("drag country-1 800 360", "drag country-1 900 360");
-        Assert.Equal(new[] { 260f, 900, 1280 }, new[] { "country-1", "country-2", "country-3" }.Select(n => Pos(n).x));
+        Assert.Equal(new[] { 260f, 900, 1280 }, PagesX());
         Run("drag country-2 700 360");
-        Assert.Equal(new[] { -580f, 60, 700 }, new[] { "country-1", "country-2", "country-3" }.Select(n => Pos(n).x));
+        Assert.Equal(new[] { -580f, 60, 700 }, PagesX());
         // The last page has no right neighbour.
         Run("drag country-3 1000 360");
-        Assert.Equal(new[] { -580f, -280, 360 }, new[] { "country-1", "country-2", "country-3" }.Select(n => Pos(n).x));
+        Assert.Equal(new[] { -580f, -280, 360 }, PagesX());
         Assert.DoesNotContain(Lines(), l => l.Contains("Exception"));
         Assert.Equal(new[] { "Begin", "End", "Begin", "End", "Begin", "End", "Begin", "End" }, Lines().Where(l => l == "Begin" || l == "End"));
         Drag page = GameObject.Find("country-1").GetComponent<Drag>();
